@@ -1,0 +1,77 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+public class LoadMoreApps : MonoBehaviour {
+
+    private List<string> appNames=new List<string>();
+    private Dictionary<string,Dictionary<string,string>> appDataDictionary=new Dictionary<string,Dictionary<string,string>>();
+    private static LoadMoreApps loadMoreAppInstance;
+	// Use this for initialization
+	void Awake () {
+        loadMoreAppInstance=this;
+	
+	}
+	void Start () {
+        string url="http://elvitrodev.com/elvitroapps/rest_api/get_more_apps?AppID=3";
+        StartCoroutine(LoadWebServiceData(url));
+    }
+
+	// Update is called once per frame
+	void Update () {
+	
+	}
+
+    IEnumerator LoadWebServiceData (string url) {
+        WWW webclient =new WWW(url);
+        yield return webclient;
+        ExtrackToJSON(webclient.text);
+    }
+
+   
+    void ExtrackToJSON (string json) {
+        // An empty or unparsable reply gives a count of zero, so nothing is added.
+        JSONObject j = new JSONObject(json);
+        if(j.Count>0)
+        {
+            JSONObject jsonObject=j.GetField("Data");
+            char[] data={'"'};
+
+            foreach(JSONObject jo in jsonObject.list) {
+                List<string> keys =jo.keys;
+                Dictionary<string,string> dataDictionary=new Dictionary<string,string>();
+                foreach(string key in keys) {
+
+                    // ToString on a JSON string value keeps its quotes, so they are trimmed from
+                    // both keys and values.
+                    dataDictionary.Add(key.Trim ( data ).ToString(),jo.GetField(key).ToString().Trim(data));
+                }
+                string appName=jo.GetField("AppName").ToString().Trim(data);
+                // A repeated AppName throws on Add, and the apps after it are not loaded.
+                appDataDictionary.Add(appName,dataDictionary);
+                appNames.Add(appName);
+
+            }
+        }
+
+    }
+
+    public  static LoadMoreApps GetLoadMoreAppInstance {
+        get {
+            return loadMoreAppInstance;
+        }
+    }
+
+    public Dictionary<string,Dictionary<string,string>> GetAppList {
+        get {
+            return appDataDictionary;
+        }
+    }
+
+    public List<string> GetAppNames {
+        get {
+            return appNames;
+        }
+    }
+
+}
