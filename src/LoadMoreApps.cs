@@ -7,13 +7,14 @@ public class LoadMoreApps : MonoBehaviour {
     private List<string> appNames=new List<string>();
     private Dictionary<string,Dictionary<string,string>> appDataDictionary=new Dictionary<string,Dictionary<string,string>>();
     private static LoadMoreApps loadMoreAppInstance;
+    public string webServiceUrl="http://elvitrodev.com/elvitroapps/rest_api/get_more_apps?AppID=3";
 	// Use this for initialization
 	void Awake () {
         loadMoreAppInstance=this;
 	
 	}
 	void Start () {
-        string url="http://elvitrodev.com/elvitroapps/rest_api/get_more_apps?AppID=3";
+        string url=webServiceUrl;
         StartCoroutine(LoadWebServiceData(url));
     }
 

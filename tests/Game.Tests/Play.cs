@@ -1,0 +1,35 @@
+// Shared test helper: the scene as the host builds it, a fresh data folder, simulated time.
+using System;
+using System.IO;
+using Host;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    public static class Play
+    {
+        /// <summary>A new scene with a fresh PlayerPrefs folder and a known seed, after its first second.</summary>
+        public static void NewScene(int seed)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
+            Engine.Reset();
+            UnityEngine.Random.InitState(seed);
+            Commands.Wait = seconds => Engine.Run(seconds);
+            Commands.QuitRequested = false;
+            Engine.SceneBuilder = Scene.Build;
+            Engine.LoadScene();
+            Engine.Run(1f);
+        }
+
+        /// <summary>One host command (click, set, touch, wait, show), as a player types it.</summary>
+        public static string Do(string command)
+        {
+            return Commands.Run(command);
+        }
+    }
+}
