@@ -26,6 +26,21 @@ namespace Game.Tests
             Engine.Run(1f);
         }
 
+        /// <summary>The cowries in the air land showing these faces ("1100": two face-1); CowrieManager counts them itself.</summary>
+        public static void Land(string faces)
+        {
+            CowrieManager.Instance.DestroyCowries();
+            Engine.Step(0.02f);
+            foreach (char face in faces)
+            {
+                new GameObject(face.ToString()).tag = "cowrie";
+            }
+            CowrieManager.Instance.SpinCompleted = 4;
+            Engine.Step(0.02f);
+            CowrieManager.Instance.DestroyCowries();
+            Engine.Step(0.02f);
+        }
+
         /// <summary>One host command (click, set, touch, wait, show), as a player types it.</summary>
         public static string Do(string command)
         {

@@ -36,7 +36,13 @@ namespace Soomla.Store {
 	public static class StoreInventory {
 		private static readonly Dictionary<string, int> balances = new Dictionary<string, int>();
 
+		// The market answers on the next frame, as a real one answers after its own screen: the game
+		// opens its progress panel after asking, and the answer closes it.
 		public static void BuyItem(string itemId) {
+			new GameObject("storeMarket").AddComponent<MarketAnswer>().itemId = itemId;
+		}
+
+		internal static void Answer(string itemId) {
 			PurchasableVirtualItem item = SoomlaStore.FindItem(itemId);
 			if (item == null) {
 				StoreEvents.UnexpectedErrorInStore("No store item with id " + itemId);
@@ -60,6 +66,15 @@ namespace Soomla.Store {
 
 		internal static void ClearBalances() {
 			balances.Clear();
+		}
+	}
+
+	internal class MarketAnswer : MonoBehaviour {
+		internal string itemId;
+
+		void Start() {
+			StoreInventory.Answer(itemId);
+			Destroy(gameObject);
 		}
 	}
 }
