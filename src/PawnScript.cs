@@ -102,7 +102,7 @@ public class PawnScript : MonoBehaviour {
 			transform.LookAt(board["33"].transform.position);
 		}else if( boxName=="35"){
 			transform.LookAt(board["33"].transform.position);
-		}else if(boxName=="51"){
+		}else if(boxName=="53"){
 			transform.LookAt(board["33"].transform.position);
 		}
 
