@@ -271,7 +271,7 @@ namespace UnityEngine
         /// <summary>The maximum is included.</summary>
         public static float Range(float min, float max)
         {
-            return min + (float)random.NextDouble() * (max - min);
+            return min + (float)(random.Next(0, 16777217) / 16777216.0) * (max - min);
         }
     }
 

@@ -147,6 +147,37 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void HandSpinModeIsBehindThePurchase()
+        {
+            Play.NewScene(5);
+            Play.Do("click startUpPanel OnSettingsButtonClick");
+            Play.Do("wait 1.5");
+            Assert.StartsWith("no active", Play.Do("set spinCowrie on"));
+            Play.Do("click startUpPanel OnSettingsButtonClick");
+            Play.Do("wait 1.5");
+            GameObject.FindGameObjectWithTag("IAP").GetComponent<InAppPurchaseManager>().OnItemPurchased(MyIAPAssets.SPIN_HAND_PACK, string.Empty);
+            Play.Do("click startUpPanel OnSettingsButtonClick");
+            Play.Do("wait 1.5");
+            Assert.Equal(string.Empty, Play.Do("set spinCowrie on"));
+            Play.Do("click startUpPanel OnMultiplayerButtonClick");
+            Play.Do("click selectPlayerPanel OnPlayButtonClick");
+            Play.Do("wait 1");
+            Play.Do("click spinPanel OnSpinButtonClick");
+            Play.Do("wait 0.5");
+            GameObject hand = SpinHandManager.Instance.hand;
+            Assert.True(hand.activeSelf);
+            Assert.Equal("playerOne", hand.GetComponent<Animator>().triggers.Last());
+            Play.Do("wait 1");
+            Assert.False(hand.activeSelf);
+            GameObject[] cowries = GameObject.FindGameObjectsWithTag("cowrie");
+            Assert.Equal(4, cowries.Length);
+            Assert.All(cowries, c => Assert.True(c.GetComponent<CowrieSpinScript>().enabled && !c.GetComponent<CowrieThrowScript>().enabled));
+            Play.Do("wait 5");
+            Assert.Contains("Points", Play.Do("show"));
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
         public void RestoreUnlocksOwnedGoods()
         {
             Play.NewScene(8);
