@@ -151,10 +151,5 @@ namespace UnityEngine
         {
             get { return download.IsCompletedSuccessfully ? download.Result : string.Empty; }
         }
-
-        public string error
-        {
-            get { return download.IsFaulted ? download.Exception.InnerException.Message : null; }
-        }
     }
 }

@@ -23,7 +23,6 @@ namespace UnityEngine
         private static readonly List<Object> toDestroy = new List<Object>();
         private static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
         private static bool loading, loadPending;
-        private static int sceneCounter;
         internal static GameObject touched;
         internal static int touchFrame = -1;
 
@@ -34,7 +33,6 @@ namespace UnityEngine
 
         internal static void Register(GameObject go)
         {
-            go.sceneIndex = loading ? ++sceneCounter : 0;
             objects.Add(go);
         }
 
@@ -49,7 +47,6 @@ namespace UnityEngine
                 }
             }
             loading = true;
-            sceneCounter = 0;
             int first = objects.Count;
             try
             {
@@ -361,21 +358,15 @@ namespace UnityEngine
             Call(c, m, m.GetParameters().Length == 0 ? null : args);
         }
 
-        internal static object Call(object target, MethodInfo m, object[] args)
+        internal static void Call(object target, MethodInfo m, object[] args)
         {
             try
             {
-                object result = m.Invoke(target, args);
-                if (result is IEnumerator routine && m.Name == "Start" && target is MonoBehaviour mb)
-                {
-                    StartCoroutine(mb, routine);
-                }
-                return result;
+                m.Invoke(target, args);
             }
             catch (TargetInvocationException e)
             {
                 Fail(e.InnerException);
-                return null;
             }
         }
 
@@ -569,7 +560,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || f.IsNotSerialized || !(engineType || f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !(engineType || f.IsPublic))
                     {
                         continue;
                     }
@@ -608,10 +599,5 @@ namespace UnityEngine
             }
             return value;
         }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute
-    {
     }
 }

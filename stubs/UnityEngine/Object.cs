@@ -95,7 +95,6 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool keepOnLoad;
         internal bool activeSelfFlag = true;
-        internal int sceneIndex;
         private readonly Transform ownTransform;
         private string objectTag = "Untagged";
 
@@ -178,17 +177,6 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component, new()
         {
             T c = new T();
-            Attach(c);
-            if (activeInHierarchy)
-            {
-                Engine.Wake(c);
-            }
-            return c;
-        }
-
-        public Component AddComponent(Type type)
-        {
-            Component c = (Component)Activator.CreateInstance(type);
             Attach(c);
             if (activeInHierarchy)
             {
