@@ -1,20 +1,12 @@
 // Stand-in for the Google Mobile Ads plug-in's InterstitialAd: works through the stand-in interstitial
 // client, which loads a blank ad at once and, when shown, opens and closes it.
-using System;
 using GoogleMobileAds.Common;
 
 namespace GoogleMobileAds.Api
 {
-    public class InterstitialAd : IAdListener
+    public class InterstitialAd : AdEvents
     {
         private readonly IGoogleMobileAdsInterstitialClient client;
-
-        public event EventHandler<EventArgs> AdLoaded;
-        public event EventHandler<AdFailedToLoadEventArgs> AdFailedToLoad;
-        public event EventHandler<EventArgs> AdOpened;
-        public event EventHandler<EventArgs> AdClosing;
-        public event EventHandler<EventArgs> AdClosed;
-        public event EventHandler<EventArgs> AdLeftApplication;
 
         public InterstitialAd(string adUnitId)
         {
@@ -40,36 +32,6 @@ namespace GoogleMobileAds.Api
         public void Destroy()
         {
             client.DestroyInterstitial();
-        }
-
-        void IAdListener.FireAdLoaded()
-        {
-            if (AdLoaded != null) AdLoaded(this, EventArgs.Empty);
-        }
-
-        void IAdListener.FireAdFailedToLoad(string message)
-        {
-            if (AdFailedToLoad != null) AdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = message });
-        }
-
-        void IAdListener.FireAdOpened()
-        {
-            if (AdOpened != null) AdOpened(this, EventArgs.Empty);
-        }
-
-        void IAdListener.FireAdClosing()
-        {
-            if (AdClosing != null) AdClosing(this, EventArgs.Empty);
-        }
-
-        void IAdListener.FireAdClosed()
-        {
-            if (AdClosed != null) AdClosed(this, EventArgs.Empty);
-        }
-
-        void IAdListener.FireAdLeftApplication()
-        {
-            if (AdLeftApplication != null) AdLeftApplication(this, EventArgs.Empty);
         }
     }
 }
