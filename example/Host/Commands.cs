@@ -64,6 +64,10 @@ namespace Host
             return Engine.Objects.FirstOrDefault(go => go.name == name && go.activeInHierarchy);
         }
 
+        // What a player can press: the scripts' button handlers (On…Click, On…Select), and the buttons the
+        // scene wires straight to a switch (Scene.Buttons). No accessor, manager call or store event.
+        static readonly Regex ButtonHandler = new Regex("^On\\w*(Click|Clik|Select)");
+
         static string Click(string objectName, string member, string arg)
         {
             GameObject go = FindActive(objectName);
@@ -71,22 +75,22 @@ namespace Host
             {
                 return "no active object " + objectName;
             }
+            Action wired;
+            if (arg == null && Scene.Buttons.TryGetValue(objectName + " " + member, out wired))
+            {
+                return Call(wired);
+            }
             int count = arg == null ? 0 : 1;
-            foreach (object target in go.GetComponents<MonoBehaviour>().Cast<object>().Append(go))
+            foreach (MonoBehaviour target in go.GetComponents<MonoBehaviour>())
             {
                 foreach (MethodInfo m in target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public))
                 {
-                    if (m.Name != member || m.GetParameters().Length != count)
+                    if (m.Name != member || m.GetParameters().Length != count || !ButtonHandler.IsMatch(m.Name))
                     {
                         continue;
                     }
                     object[] args = count == 0 ? null : new[] { Parse(arg, m.GetParameters()[0].ParameterType) };
                     return Call(() => m.Invoke(target, args));
-                }
-                PropertyInfo p = target.GetType().GetProperty(member, BindingFlags.Instance | BindingFlags.Public);
-                if (p != null && p.PropertyType == typeof(bool) && p.CanWrite)
-                {
-                    return Call(() => p.SetValue(target, arg == null || (bool)Parse(arg, typeof(bool))));
                 }
             }
             return "no member " + member + " on " + objectName;

@@ -3,6 +3,7 @@
 // named placeholders. The build is deterministic, so network peers create their objects in the
 // same order.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -12,6 +13,9 @@ namespace Host
     public static class Scene
     {
         static readonly string[] Players = { "playerOne", "playerTwo", "playerThree", "playerFour" };
+
+        /// <summary>The buttons wired straight to a switch, their panel having no script: "object member".</summary>
+        public static readonly Dictionary<string, Action> Buttons = new Dictionary<string, Action>();
 
         public static void Build()
         {
@@ -187,6 +191,7 @@ namespace Host
             GameObject howToPlay = Panel(canvas, "howToPlayPanel");
             Add<HowToPlayScript>(howToPlay);
             GameObject aboutUs = Panel(canvas, "aboutUsPanel");
+            Buttons["aboutUsPanel OnBackButtonClick"] = () => { ui.IsEnableAbotPanel = false; ui.IsEnableStartUpPanel = true; };
 
             GameObject shopPanel = Panel(canvas, "shopPanel");
             ShopPanelScript shopUi = Add<ShopPanelScript>(shopPanel);
@@ -198,6 +203,7 @@ namespace Host
             GameObject progress = Panel(canvas, "progressPanel");
             Add<ProgressScript>(progress).backImage = Img(progress, "backImage", false);
             GameObject alert = Panel(canvas, "alertPanel");
+            Buttons["alertPanel OnOkButtonClick"] = () => alert.SetActive(false);
             GameObject toast = Img(canvas, "toastPanel", false);
             Add<ToastManager>(toast);
             GameObject textPopUp = Img(canvas, "textPopUpGameObject", false);

@@ -62,7 +62,7 @@ namespace Game.Tests
             // The about panel's back button is wired in the scene to the UiManager's switches.
             Do("click startUpPanel OnAboutButtonClick", "wait 1.5");
             Assert.Contains("aboutUsPanel", Panels());
-            Do("click uiManager IsEnableAbotPanel false", "click uiManager IsEnableStartUpPanel true", "wait 1.5");
+            Do("click aboutUsPanel OnBackButtonClick", "wait 1.5");
             Assert.Equal(new[] { "backgroundImage", "startUpPanel", "gamePlayPanel" }, Panels());
 
             // From the game: the help button opens it, the game pauses, and back returns to the game.

@@ -132,16 +132,14 @@ namespace Game.Tests
                 server.Until("panel createServerPanel");
                 server.Send("set createServerPort " + port, "click istoNetworkManager OnCreateServerButtonClick");
                 server.Until("panel playerListPanel .*Wait For 2 Players");
-                // Logged before anyone joins: the buffered line must reach the late peer.
-                server.Send("click logPanel SetLog early");
 
                 client.Send("click serverSelectionPanel OnJoinButtonClick");
                 client.Until("panel joinServerPanel");
                 client.Send("set joinServerIpAddress 127.0.0.1", "set joinServerPortNumber " + port,
                     "click istoNetworkManager OnJoinServerButtonClick");
 
-                // Both lobbies list both names; the server's pawns, made before the join, and its log line are replayed.
-                client.Until("panel joinplayerListPanel [^\\n]*Ann  Created Server[^\\n]*Bob  Connected To Server.*\\|early.*playerOne#0 53");
+                // Both lobbies list both names; the server's pawns, made before the join, are replayed.
+                client.Until("panel joinplayerListPanel [^\\n]*Ann  Created Server[^\\n]*Bob  Connected To Server.*playerOne#0 53");
                 server.Until("panel playerListPanel [^\\n]*Ann  Created Server[^\\n]*Bob  Connected To Server");
 
                 // The lobbies close; the seat sent to the client alone is playerTwo (its camera, its name first).

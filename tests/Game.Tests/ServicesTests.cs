@@ -48,9 +48,9 @@ namespace Game.Tests
         {
             return Output(() =>
             {
-                Play.Do("click uiManager IsEnableSpinPanel false");
+                UiManager.Instance.IsEnableSpinPanel = false;
                 Play.Do("wait 0.2");
-                Play.Do("click uiManager IsEnableSpinPanel true");
+                UiManager.Instance.IsEnableSpinPanel = true;
                 Play.Do("wait 1.2");
             });
         }
@@ -76,7 +76,7 @@ namespace Game.Tests
                 }
             }
             Assert.Equal(1, ads.AdCounter);
-            string google = Output(() => Play.Do("click googleAdsManager ShowInterstitial"));
+            string google = Output(() => ads.ShowInterstitial());
             Assert.True(google.LastIndexOf("blank ad loaded") > google.IndexOf("interstitial YOUR_INTERSTITIAL_AD_UNIT_ID: shown"));
             Assert.Contains("rewarded video shown", Output(() => Play.Do("click gamePlayPanel OnGameStatusButtonClick")));
             Play.Do("click statusPanel OnCloseButtonClick");
@@ -89,8 +89,8 @@ namespace Game.Tests
                 {
                     OpenSpinPanel();
                 }
-                Play.Do("click googleAdsManager ShowBannerView");
-                Play.Do("click googleAdsManager ShowInterstitial");
+                ads.ShowBannerView();
+                ads.ShowInterstitial();
                 Play.Do("click gamePlayPanel OnGameStatusButtonClick");
                 Play.Do("wait 0.5");
             });
@@ -144,6 +144,24 @@ namespace Game.Tests
             Assert.Equal("tableGreen", Shop.board.GetComponent<Renderer>().sharedMaterial.name);
             Assert.Equal("cowrieGolden", Shop.GetCurrentCowrieMaterial.name);
             Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void TypedCommandsReachNoPurchase()
+        {
+            Play.NewScene(8);
+            Play.Do("click startUpPanel OnShopButtonClick");
+            Play.Do("wait 1");
+            foreach (string command in new[] { "istoShopManager SetUnlockedCowrie 1", "istoShopManager set_CurrentTableIndex 2",
+                "istoShopManager IsHandAnimation true", "googleAdsManager IsEnableAdvertisement false", "cowrieManager IsSpinCowrie true",
+                "inAppPurchaseManager(Clone) onRestoreTransactionsFinished true", "inAppPurchaseManager(Clone) OnSoomlaStoreInitialized", "uiManager IsEnableStatusPanel true" })
+            {
+                Assert.StartsWith("no ", Play.Do("click " + command));
+            }
+            Assert.Equal("000000", Unlocked());
+            Assert.False(CowrieManager.Instance.IsSpinCowrie);
+            Assert.Equal("Buy", ShopPanelScript.Instance.cowrieButtonsText[1].text);
+            Assert.Equal(0, Shop.CurrentTableIndex);
         }
 
         [Fact]
@@ -218,7 +236,7 @@ namespace Game.Tests
             Assert.All(columns, c => Assert.Equal(c == "GameOpen" ? 1 : 0, Count(TodaysRows()[0], c)));
 
             foreach (string command in new[] { "click startUpPanel OnShopButtonClick", "click shopPanel OnBackButtonClick",
-                "click startUpPanel OnHowToPlayButtonClick", "click howToPlayPanel OnBackButtonClick", "click uiManager IsEnableStatusPanel true" })
+                "click startUpPanel OnHowToPlayButtonClick", "click howToPlayPanel OnBackButtonClick", "click gamePlayPanel OnGameStatusButtonClick" })
             {
                 Play.Do(command);
                 Play.Do("wait 1.2");
