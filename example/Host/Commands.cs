@@ -186,6 +186,12 @@ namespace Host
             return string.Empty;
         }
 
+        static string Material(GameObject go)
+        {
+            Renderer renderer = go == null ? null : go.GetComponent<Renderer>();
+            return renderer == null || renderer.sharedMaterial == null ? "-" : renderer.sharedMaterial.name;
+        }
+
         static IEnumerable<GameObject> Pawns(string tag)
         {
             return Engine.Objects.Where(go => go.CompareTag(tag) && go.activeInHierarchy && go.GetComponent<PawnScript>() != null);
@@ -264,6 +270,22 @@ namespace Host
             }
             GameObject[] cowries = GameObject.FindGameObjectsWithTag("cowrie");
             s.Append("cowries ").AppendLine(cowries.Length == 0 ? "-" : string.Join(" ", cowries.Select(c => c.name)));
+            string[] marks = GameObject.FindGameObjectsWithTag("targetIndicator").Select(m => m.transform.parent == null ? "?" : m.transform.parent.name).ToArray();
+            s.Append("marks ").AppendLine(marks.Length == 0 ? "-" : string.Join(" ", marks));
+            string[] icons = Enumerable.Range(0, 4).Where(i => FindActive("playerIcon" + i) != null).Select(i => i.ToString()).ToArray();
+            s.Append("icons ").AppendLine(icons.Length == 0 ? "-" : string.Join(" ", icons));
+            GameObject table = Engine.Objects.FirstOrDefault(go => go.name == "table");
+            s.Append("materials cowries=").Append(string.Join(",", cowries.Select(c => Material(c)).Distinct().DefaultIfEmpty("-")))
+                .Append(" table=").AppendLine(Material(table));
+            if (log != null)
+            {
+                Animator logAnimator = log.GetComponent<Animator>();
+                s.Append("logPanel ").AppendLine(logAnimator != null && logAnimator.triggers.LastOrDefault() == "show" ? "open" : "closed");
+            }
+            if (board != null)
+            {
+                s.Append("board ").AppendLine(((int)Math.Round(board.transform.eulerAngles.y) % 360).ToString());
+            }
             UnityEngine.Camera cam = UnityEngine.Camera.main;
             s.Append("camera ").Append(cam == null ? "-" : cam.name);
             return s.ToString();

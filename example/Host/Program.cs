@@ -42,7 +42,8 @@ namespace Host
             reader.Start();
 
             Stopwatch clock = Stopwatch.StartNew();
-            double last = 0, waitUntil = 0;
+            // The game opens (its first frames run) before the player's first command.
+            double last = 0, waitUntil = 0.1;
             Commands.Wait = seconds => waitUntil = clock.Elapsed.TotalSeconds + seconds;
             while (!Engine.QuitRequested && !Commands.QuitRequested)
             {
@@ -67,6 +68,7 @@ namespace Host
                 }
                 Thread.Sleep(20);
             }
+            Engine.Quit();
             return 0;
         }
     }

@@ -66,6 +66,19 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>The engine's quit: every active script gets OnDisable as the scene goes; a scene load asked for meanwhile is not carried out.</summary>
+        public static void Quit()
+        {
+            foreach (GameObject go in objects.ToArray())
+            {
+                if (go.transform.parent == null && go.activeInHierarchy)
+                {
+                    Deactivate(go);
+                }
+            }
+            loadPending = false;
+        }
+
         internal static void RequestLoad()
         {
             loadPending = true;

@@ -57,7 +57,7 @@ namespace Game.Tests
             Play.Do("click spinPanel OnSpinButtonClick");
             Play.Do("wait 4");
             Assert.Equal(2, RoundManager.Instance.Points);
-            Assert.Equal("55", GameObject.FindGameObjectsWithTag("targetIndicator").Single().transform.parent.name);
+            Assert.Matches("(?m)^marks 55$", Play.Do("show"));
             Play.Do("touch playerTwo#0");
             Play.Do("wait 1");
             Assert.Equal("53", Cell("playerOne#0"));
@@ -68,7 +68,7 @@ namespace Game.Tests
             Assert.Contains("playerOne#0 55,", screen);
             Assert.Contains("crown 35", screen);
             Assert.Contains("playerName=\"playerTwo\"", screen);
-            Assert.Empty(GameObject.FindGameObjectsWithTag("targetIndicator"));
+            Assert.Matches("(?m)^marks -$", screen);
 
             // No move before player two has thrown.
             Play.Do("touch playerTwo#0");
