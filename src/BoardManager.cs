@@ -242,6 +242,7 @@ public class BoardManager : MonoBehaviour
     [RPC]
     void ResetGame()
     {
+        StopAllCoroutines();
         StartCoroutine(RestartGame());
     }
 
@@ -390,9 +391,16 @@ public class BoardManager : MonoBehaviour
     {
         isResetingGame = true;
         isPlayerMoving = false;
+        CowrieManager.Instance.DestroyCowries();
+        for (int i = 0; i < players.Length; i++)
+        {
+            GetPawns(players[i]).ForEach(pawn => pawn.StopAllCoroutines());
+        }
         ResetBoard();
         ResetIntializingStastic();
         yield return StartCoroutine(WalkPawnsHome(null, true));
+        // Counted after the walk, when a cowrie settling in the frame of the restart is gone too.
+        CowrieManager.Instance.SpinCompleted = 0;
         isResetingGame = false;
         if (!IstoNetworkManager.Instance.IsNetworkGame)
         {
@@ -401,6 +409,8 @@ public class BoardManager : MonoBehaviour
         // Closed first so the panel opens afresh for player one.
         UiManager.Instance.IsEnableSpinPanel = false;
         RoundManager.Instance.SetPointer(0);
+        // Every peer runs the restart, so each sets its own title.
+        LogPanelUiManager.Instance.SetLogTitleRPC(IstoNetworkManager.Instance.GetPlayerList[0] + "'s Tern..");
     }
 
     private List<PawnScript> GetPawns(string pTag)

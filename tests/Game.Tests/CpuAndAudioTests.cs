@@ -88,6 +88,37 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Restart_DuringCpuThrow_EndsIt_PlayerOneThrowsAndScoresTheFacesShown()
+        {
+            Play.NewScene(1);
+            StartCpuGame();
+            Play.Do("click spinPanel OnSpinButtonClick");
+            Play.Land("1000");
+            Play.Do("touch playerOne#3");
+            AwaitCpuThrow();
+            BoardTests.Place("playerOne#0", 10);
+            // Two of the CPU's cowries have settled, two are still in the air.
+            Play.Do("wait 2.2");
+            Play.Do("click gamePlayPanel OnResetGameButtonClick");
+            Play.Do("wait 9");
+            Play.Do("click spinPanel OnSpinButtonClick");
+            CowrieManager.Instance.DestroyCowries();
+            // Four face-1 cowries settle one after another, each counting itself.
+            for (int i = 0; i < 4; i++)
+            {
+                Engine.Step(0.02f);
+                new GameObject("1").tag = "cowrie";
+                CowrieManager.Instance.SpinCompleted++;
+            }
+            Engine.Step(0.02f);
+            string screen = Play.Do("show");
+            Assert.Contains("log \"MyPlayer's Tern..\" | Get [ 4 ] Points", screen);
+            Assert.Contains("pawns playerOne#0 53, playerOne#1 53, playerOne#2 53, playerOne#3 53, playerTwo#0 35, playerTwo#1 35, playerTwo#2 35, playerTwo#3 35", screen);
+            Assert.Contains("crown 53", screen);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
         public void SoundOff_SilencesNextButton_AndStaysOffAfterSceneLoad()
         {
             Play.NewScene(1);
