@@ -15,11 +15,12 @@ namespace Game.Tests
 {
     public class NetworkTests
     {
-        sealed class Peer : IDisposable
+        /// <summary>A host started as a process in a data folder of its own, driven through its standard input.</summary>
+        internal sealed class Peer : IDisposable
         {
             readonly Process process;
             readonly List<string> lines = new List<string>();
-            readonly string dir = Path.Combine(Path.GetTempPath(), "game-net-" + Guid.NewGuid().ToString("N"));
+            internal readonly string dir = Path.Combine(Path.GetTempPath(), "game-net-" + Guid.NewGuid().ToString("N"));
 
             public Peer(int seed)
             {
@@ -80,7 +81,8 @@ namespace Game.Tests
                 throw new Xunit.Sdk.XunitException("timed out waiting for /" + pattern + "/; last screen:\n" + last);
             }
 
-            public void Dispose()
+            /// <summary>Types quit and closes the input; true when the host ended by itself, else it is killed.</summary>
+            public bool Quit()
             {
                 try
                 {
@@ -93,6 +95,16 @@ namespace Game.Tests
                 if (!process.WaitForExit(5000))
                 {
                     process.Kill();
+                    return false;
+                }
+                return true;
+            }
+
+            public void Dispose()
+            {
+                if (!process.HasExited)
+                {
+                    Quit();
                 }
                 process.Dispose();
                 try { Directory.Delete(dir, true); } catch (IOException) { }

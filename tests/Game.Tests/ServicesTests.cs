@@ -1,7 +1,6 @@
 // Issues 7-10: ads, store, usage counters and more apps, through the scene as the host builds it.
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -253,21 +252,11 @@ namespace Game.Tests
         [Fact]
         public void QuickStartAndQuitLeavesTheDaysRow()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "game-quit-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            ProcessStartInfo start = new ProcessStartInfo("dotnet")
+            using (NetworkTests.Peer host = new NetworkTests.Peer(1))
             {
-                RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false, WorkingDirectory = dir
-            };
-            start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
-            start.Environment["GAME_DATA_DIR"] = dir;
-            using (Process host = Process.Start(start))
-            {
-                host.StandardInput.WriteLine("quit");
-                host.StandardOutput.ReadToEnd();
-                Assert.True(host.WaitForExit(30000));
+                Assert.True(host.Quit());
+                Assert.Contains("\"GameOpen\": 1,", File.ReadAllText(Path.Combine(host.dir, "parse.json")));
             }
-            Assert.Contains("\"GameOpen\": 1,", File.ReadAllText(Path.Combine(dir, "parse.json")));
         }
 
         [Fact]
