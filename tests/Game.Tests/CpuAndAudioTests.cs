@@ -25,6 +25,16 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>Player one scores 1 with its last pawn; then the CPU seat's cowries are in the air.</summary>
+        static void PlayerOneMovesThenCpuThrows()
+        {
+            StartCpuGame();
+            Play.Do("click spinPanel OnSpinButtonClick");
+            Play.Land("1000");
+            Play.Do("touch playerOne#3");
+            AwaitCpuThrow();
+        }
+
         static string Sounds(string command)
         {
             StringWriter output = new StringWriter();
@@ -63,11 +73,7 @@ namespace Game.Tests
         public void CpuChoice_CaptureBeforeLongerMove_CentreBeforePlainMove()
         {
             Play.NewScene(1);
-            StartCpuGame();
-            Play.Do("click spinPanel OnSpinButtonClick");
-            Play.Land("1000");
-            Play.Do("touch playerOne#3");
-            AwaitCpuThrow();
+            PlayerOneMovesThenCpuThrows();
             BoardTests.Place("playerTwo#0", 1);
             BoardTests.Place("playerTwo#1", 10);
             BoardTests.Place("playerOne#0", 7);
@@ -91,11 +97,7 @@ namespace Game.Tests
         public void Restart_DuringCpuThrow_EndsIt_PlayerOneThrowsAndScoresTheFacesShown()
         {
             Play.NewScene(1);
-            StartCpuGame();
-            Play.Do("click spinPanel OnSpinButtonClick");
-            Play.Land("1000");
-            Play.Do("touch playerOne#3");
-            AwaitCpuThrow();
+            PlayerOneMovesThenCpuThrows();
             BoardTests.Place("playerOne#0", 10);
             // Two of the CPU's cowries have settled, two are still in the air.
             Play.Do("wait 2.2");
