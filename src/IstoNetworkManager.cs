@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 using System;
 using System.Text.RegularExpressions;
@@ -17,6 +18,7 @@ public class IstoNetworkManager : MonoBehaviour {
     private bool isDisconnectServer;
     private bool isNetworkGame;
     private bool isCPUGame;
+    private ServerDiscovery discovery=new ServerDiscovery();
 
     public  Transform[] playerNameDisplayTransform;
     public  Text[] playersNameText;
@@ -61,8 +63,21 @@ public class IstoNetworkManager : MonoBehaviour {
           // takes slot 0.
           ObjectSpawnManager.Instance.InstantiatePlayerPawnInNetwork(Network.connections.Length);
           RoundManager.Instance.SetMyPlayerTag(Network.connections.Length);
+          StartCoroutine(AnnounceServer());
          
         
+    }
+
+    /// <summary>
+    /// Tells the join panels on the network of this server once a second, until the player list panel
+    /// closes as the game starts, or the server stops.
+    /// </summary>
+    IEnumerator AnnounceServer () {
+        string data=PlayerName+"*"+Network.player.ipAddress+"*"+port;
+        while(Network.isServer && UiManager.Instance.IsEnablePlayerListPanel) {
+            discovery.Announce(data);
+            yield return new WaitForSeconds(1.0f);
+        }
     }
 
     void OnConnectedToServer () {

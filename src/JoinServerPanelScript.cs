@@ -8,12 +8,14 @@ public class JoinServerPanelScript : MonoBehaviour {
     public GameObject[] serverListItem;
 
     private List<string> servers=new List<string>();
+    private ServerDiscovery discovery=new ServerDiscovery();
 
     void OnEnable () {
-        
+        discovery.StartListening();
     }
 
     void OnDisable () {
+        discovery.StopListening();
     }
 	// Use this for initialization
 	void Start () {
@@ -22,7 +24,10 @@ public class JoinServerPanelScript : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-	
+        string data;
+        while((data=discovery.Receive())!=null) {
+            SetServerName(data);
+        }
 	}
 
     void ClearServerList () {

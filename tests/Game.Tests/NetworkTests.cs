@@ -122,6 +122,39 @@ namespace Game.Tests
             return Cell(peer.Until(Regex.Escape(pawn) + " (?!" + from + ")\\d\\d", "touch " + pawn), pawn);
         }
 
+        /// <summary>Opens network play and gives the player's name, up to the server selection panel.</summary>
+        static void ToServerSelection(Peer peer, string name)
+        {
+            peer.Send("click startUpPanel OnPlaywithNetworkButtonClick");
+            peer.Until("panel playerNamePanel");
+            peer.Send("set playerNameInputField " + name, "click playerNamePanel OnOkButtonClick");
+            peer.Until("panel serverSelectionPanel");
+        }
+
+        // Issue 20: a created server is announced on the local network; the join panel lists it and its item joins it.
+        [Fact]
+        public void JoinPanelListsACreatedServerAndItsItemJoinsIt()
+        {
+            using (Peer server = new Peer(3))
+            using (Peer client = new Peer(4))
+            {
+                ToServerSelection(server, "Cy");
+                ToServerSelection(client, "Di");
+                server.Send("click serverSelectionPanel OnCreateButtonClick");
+                server.Until("panel createServerPanel");
+                // The game's port (23720) on both sides: a listed server is joined at the joining side's port.
+                server.Send("click istoNetworkManager OnCreateServerButtonClick");
+                server.Until("panel playerListPanel");
+
+                client.Send("click serverSelectionPanel OnJoinButtonClick");
+                string address = Regex.Match(client.Until("panel joinServerPanel \\S+=\"Join Cy\""), "(\\S+)=\"Join Cy\"").Groups[1].Value;
+                client.Send("click istoNetworkManager OnJoinServerButtonClick " + address);
+
+                client.Until("panel joinplayerListPanel [^\\n]*Cy  Created Server[^\\n]*Di  Connected To Server");
+                server.Until("panel playerListPanel [^\\n]*Cy  Created Server[^\\n]*Di  Connected To Server");
+            }
+        }
+
         [Fact]
         public void TwoHostsJoinAtLoopbackAndPlayEachOthersMoves()
         {
@@ -133,13 +166,8 @@ namespace Game.Tests
             using (Peer server = new Peer(1))
             using (Peer client = new Peer(2))
             {
-                foreach ((Peer peer, string name) in new[] { (server, "Ann"), (client, "Bob") })
-                {
-                    peer.Send("click startUpPanel OnPlaywithNetworkButtonClick");
-                    peer.Until("panel playerNamePanel");
-                    peer.Send("set playerNameInputField " + name, "click playerNamePanel OnOkButtonClick");
-                    peer.Until("panel serverSelectionPanel");
-                }
+                ToServerSelection(server, "Ann");
+                ToServerSelection(client, "Bob");
                 server.Send("click serverSelectionPanel OnCreateButtonClick");
                 server.Until("panel createServerPanel");
                 server.Send("set createServerPort " + port, "click istoNetworkManager OnCreateServerButtonClick");
