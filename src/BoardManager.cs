@@ -406,8 +406,8 @@ public class BoardManager : MonoBehaviour
         {
             RoundManager.Instance.MyPlayerTag = players[0];
         }
-        // Closed first so the panel opens afresh for player one.
-        UiManager.Instance.IsEnableSpinPanel = false;
+        // Switched off at once so the panel opens afresh for player one.
+        UiManager.Instance.spinPanel.SetActive(false);
         RoundManager.Instance.SetPointer(0);
         // Every peer runs the restart, so each sets its own title.
         LogPanelUiManager.Instance.SetLogTitleRPC(IstoNetworkManager.Instance.GetPlayerList[0] + "'s Tern..");

@@ -118,8 +118,7 @@ public class CowrieManager : MonoBehaviour
 		BoardManager.Instance.CallHighLightBoardRPC (RoundManager.Instance.GetCurrentPlayerTag, RoundManager.Instance.Points);
 
 		if (IstoNetworkManager.Instance.IsNetworkGame) {
-			// A buffered RPC also reaches peers that connect later.
-			network.RPC ("SetPointText", RPCMode.AllBuffered, RoundManager.Instance.Points);
+			network.RPC ("SetPointText", RPCMode.All, RoundManager.Instance.Points);
 		} else {
 			SetPointText (RoundManager.Instance.Points);
 		}			

@@ -138,9 +138,12 @@ public class GoogleAdsManager : MonoBehaviour
 		set {
 			if (value == true) {
 				PlayerPrefs.SetInt("noAds_management",1);
+				if (interstitial == null) {
+					RequestInterstitial ();
+				}
 			} else {
-				// Turning ads off hides the current banner at once. Turning them on neither
-				// requests nor shows a banner.
+				// Turning ads off hides the current banner at once. Turning them on requests an
+				// interstitial if none was made, but neither requests nor shows a banner.
 				PlayerPrefs.SetInt("noAds_management",0);
 				if (bannerView != null) {
 					bannerView.Hide ();
@@ -232,8 +235,9 @@ public class GoogleAdsManager : MonoBehaviour
 	
 	public void HandleInterstitialClosed(object sender, EventArgs args)
 	{
-		// Each interstitial shows once, so a new one is loaded after every close for the next
-		// ShowInterstitial.
+		// Each interstitial shows once, so the shown one is destroyed and a new one is loaded
+		// after every close for the next ShowInterstitial.
+		interstitial.Destroy();
 		RequestInterstitial();
 	}
 	

@@ -388,11 +388,11 @@ public class IstoNetworkManager : MonoBehaviour {
           if(playerList.Count>0)  {
               playerList.Clear();    
           }
-         // Only checks that some digit appears; int.Parse still runs on the whole text.
+         // The port is the first run of digits in the text; with none, nothing is joined.
          Match m = Regex.Match(joinServerPortNumber.text,"([0-9]+)");
             if(m.Success) {  
                ip=joinServerIpAddress.text;
-               port=int.Parse(joinServerPortNumber.text);
+               port=int.Parse(m.Value);
                 Joinserver(port,ip);
         }
     }

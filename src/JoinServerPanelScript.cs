@@ -40,7 +40,7 @@ public class JoinServerPanelScript : MonoBehaviour {
 
        ClearServerList();
        char[] splitter={'*'};
-       for(int i=0;i<servers.Count;i++) {
+       for(int i=0;i<servers.Count && i<serverListItem.Length;i++) {
            // Entries are '*'-separated with three fields: field 0 is the label and field 1 becomes
            // the join address.
            string[] str=servers[i].Split(splitter);

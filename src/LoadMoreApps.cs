@@ -31,9 +31,10 @@ public class LoadMoreApps : MonoBehaviour {
 
    
     void ExtrackToJSON (string json) {
-        // An empty or unparsable reply gives a count of zero, so nothing is added.
+        // An empty or unparsable reply gives a count of zero, and a reply without Data has no list,
+        // so nothing is added.
         JSONObject j = new JSONObject(json);
-        if(j.Count>0)
+        if(j.Count>0 && j.GetField("Data")!=null)
         {
             JSONObject jsonObject=j.GetField("Data");
             char[] data={'"'};
@@ -48,9 +49,11 @@ public class LoadMoreApps : MonoBehaviour {
                     dataDictionary.Add(key.Trim ( data ).ToString(),jo.GetField(key).ToString().Trim(data));
                 }
                 string appName=jo.GetField("AppName").ToString().Trim(data);
-                // A repeated AppName throws on Add, and the apps after it are not loaded.
-                appDataDictionary.Add(appName,dataDictionary);
-                appNames.Add(appName);
+                // A repeated AppName is skipped, so the first entry of that name stays.
+                if(!appDataDictionary.ContainsKey(appName)) {
+                    appDataDictionary.Add(appName,dataDictionary);
+                    appNames.Add(appName);
+                }
 
             }
         }

@@ -56,12 +56,13 @@ public class ParseDataManager : MonoBehaviour {
 
     public void GetInstance() {
         todaysDate = string.Format("{0:yyyy-MM-dd}", System.DateTime.Now);
+        parseObject = null;
 
         bool isExists = false;
         var query = ParseObject.GetQuery("IstoPageCounter").WhereEqualTo("Date",todaysDate);
         query.FindAsync().ContinueWith(t =>
         {
-            IEnumerable<ParseObject> results = t.Result;
+            IEnumerable<ParseObject> results = t.IsFaulted || t.IsCanceled ? new List<ParseObject>() : t.Result;
             foreach (var singleData in results) {
                   parseObject = singleData;
                   isAlreadyExitst = true;

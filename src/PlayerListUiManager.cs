@@ -78,6 +78,11 @@ public class PlayerListUiManager: MonoBehaviour
     void OnDisable()
     {
         lastLength = 0;
+        // Closed by leaving the lobby (disconnected, the scene reloading): no game starts.
+        if (!Network.isServer && !Network.isClient)
+        {
+            return;
+        }
         AudioManager.Instance.StartInGameLoop(AudioManager.Instance.IsMusic);
         GoogleAdsManager.Instance.RequestBanner(GoogleMobileAds.Api.AdSize.Banner, GoogleMobileAds.Api.AdPosition.BottomLeft);
         GoogleAdsManager.Instance.AdDisplayRatio = 5;

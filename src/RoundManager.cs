@@ -114,14 +114,14 @@ public class RoundManager : MonoBehaviour
     /// increment variable toatly used in RPC calling -> 1 = move 0= don't move 
     /// </summary>
     /// <param name="increment"></param>
+    [RPC]
     public void MovePointer(int increment)
     { 
         if (increment == 1)
         { //move to next turn
-            // Only one departed player is skipped; if the next player has also left, the turn
-            // still lands on them.
+            // Every departed player in a row is skipped, at most once round the table.
             pointer++;	//index increment
-            if (IsPlayerLeaveGame(GetCurrentPlayerTag))
+            for (int i = 0; i < players.Length && IsPlayerLeaveGame(GetCurrentPlayerTag); i++)
             {
                 pointer++;
             }

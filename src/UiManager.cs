@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
+using System.Collections.Generic;
 
 /// <summary>
 /// Singleton that switches panels. Each IsEnable setter plays a show or hide animation and changes
@@ -42,6 +43,7 @@ public class UiManager : MonoBehaviour {
 	public Sprite[] textPopUpSprites;
 	public GameObject textPopUpGameObject;
 	private Image textPopUpimage;
+	private Dictionary<GameObject,int> panelSwitchCount=new Dictionary<GameObject,int>();
 	void Awake(){
 		// Instance is the last UiManager to wake.
 		instance=this;
@@ -369,10 +371,13 @@ public class UiManager : MonoBehaviour {
 	
 	/// <summary>
 	/// Activates the panel before the "show" trigger, since an inactive object's Animator does not
-	/// play. On close it triggers "hide" and deactivates after t. Earlier calls are not stopped, so
-	/// the last coroutine to finish sets the final state.
+	/// play. On close it triggers "hide" and deactivates after t. A later call for the same panel
+	/// supersedes an earlier one still waiting, so the last request sets the final state.
 	/// </summary>
 	IEnumerator WaitAndOpen(GameObject gm,bool isEnable,float t,bool isEnableBackground){
+		int switchCount;
+		panelSwitchCount.TryGetValue(gm,out switchCount);
+		panelSwitchCount[gm]=++switchCount;
 		
 		Animator animPanel=gm.GetComponent<Animator>();
 		
@@ -398,6 +403,9 @@ public class UiManager : MonoBehaviour {
 		}
 		
 		yield return new WaitForSeconds(t);
+		if(panelSwitchCount[gm]!=switchCount){
+			yield break;
+		}
 		
 		// Panels without an Animator just switch after t.
 		gm.SetActive(isEnable);

@@ -244,6 +244,16 @@ namespace Game.Tests
             Assert.Contains("crown 31", screen);
             Assert.Contains("playerName=\"playerFour\"", screen);
             Assert.Empty(Engine.Errors);
+
+            // Two departed players in a row are both passed over.
+            Play.NewScene(1);
+            StartLocal(4);
+            RoundManager.Instance.CallSetPlayerLeaveGameRPC("playerTwo");
+            RoundManager.Instance.CallSetPlayerLeaveGameRPC("playerThree");
+            Throw("1000");
+            Play.Do("touch playerOne#0");
+            Play.Do("wait 2");
+            Assert.Contains("crown 31", Play.Do("show"));
         }
 
         [Fact]

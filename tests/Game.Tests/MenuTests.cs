@@ -64,6 +64,9 @@ namespace Game.Tests
             Assert.Contains("aboutUsPanel", Panels());
             Do("click aboutUsPanel OnBackButtonClick", "wait 1.5");
             Assert.Equal(new[] { "backgroundImage", "startUpPanel", "gamePlayPanel" }, Panels());
+            // Back within the menu's 1 s closing: the reopened menu stays up.
+            Do("click startUpPanel OnAboutButtonClick", "wait 0.3", "click aboutUsPanel OnBackButtonClick", "wait 1.5");
+            Assert.Equal(new[] { "backgroundImage", "startUpPanel", "gamePlayPanel" }, Panels());
 
             // From the game: the help button opens it, the game pauses, and back returns to the game.
             StartLocalGame(1);
