@@ -160,6 +160,8 @@ namespace Game.Tests
             {
                 Assert.Equal(starts[k], Cell(players[k] + "#0"));
                 Assert.Equal(starts[k], Cell(players[k] + "#3"));
+                // A pawn on its start cell is turned to the centre, below it.
+                Assert.True(Pawn(players[k] + "#0").transform.eulerAngles.x > 5f);
                 if (k > 0)
                 {
                     // A quarter turn takes row r, column c to row 6 - c, column r.
