@@ -1,4 +1,4 @@
-// Issue 4 (BoardManager): a local game through the scene, the statistics panel, and the rules the board rests on.
+// BoardManager: a local game through the scene, the statistics panel, and the rules the board rests on.
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,5 +1,5 @@
-// Issue 5 (ArtificialInteligencManager): a game against the CPU and its choice of pawn.
-// Issue 6 (AudioManager): the sound and music switches.
+// ArtificialInteligencManager: a game against the CPU and its choice of pawn.
+// AudioManager: the sound and music switches.
 using System;
 using System.IO;
 using UnityEngine;

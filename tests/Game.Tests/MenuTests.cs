@@ -1,4 +1,5 @@
-// Issue 3: the jobs no other issue holds, through the scene as the host builds it (jobs 1, 12, 14, 17).
+// The start-up menu, how to play and about, the log and its pop-ups, and the in-game buttons,
+// through the scene as the host builds it.
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Issue 11: two hosts started as processes play a network game over TCP on 127.0.0.1, driven through
+// Two hosts started as processes play a network game over TCP on 127.0.0.1, driven through
 // their standard input; each screen is read from `show`, polled until it holds what is expected.
 using System;
 using System.Collections.Generic;
@@ -131,7 +131,7 @@ namespace Game.Tests
             peer.Until("panel serverSelectionPanel");
         }
 
-        // Issue 20: a created server is announced on the local network; the join panel lists it and its item joins it.
+        // A created server is announced on the local network; the join panel lists it and its item joins it.
         [Fact]
         public void JoinPanelListsACreatedServerAndItsItemJoinsIt()
         {

@@ -1,4 +1,4 @@
-// Issues 7-10: ads, store, usage counters and more apps, through the scene as the host builds it.
+// Ads, store, usage counters and more apps, through the scene as the host builds it.
 using System;
 using System.Collections.Generic;
 using System.IO;
