@@ -59,7 +59,7 @@ public class IstoShopManager : MonoBehaviour
         char[] str=PlayerPrefs.GetString(name).ToCharArray();
         if(index<str.Length)    {
             str[index]='1';
-            PlayerPrefs.SetString(name,(new string(str)).ToString());
+            PlayerPrefs.SetString(name,new string(str));
         } 
         Debug.Log(name+":"+PlayerPrefs.GetString(name));
     }

@@ -14,8 +14,7 @@ public class LoadMoreApps : MonoBehaviour {
 	
 	}
 	void Start () {
-        string url=webServiceUrl;
-        StartCoroutine(LoadWebServiceData(url));
+        StartCoroutine(LoadWebServiceData(webServiceUrl));
     }
 
 	// Update is called once per frame
@@ -46,7 +45,7 @@ public class LoadMoreApps : MonoBehaviour {
 
                     // ToString on a JSON string value keeps its quotes, so they are trimmed from
                     // both keys and values.
-                    dataDictionary.Add(key.Trim ( data ).ToString(),jo.GetField(key).ToString().Trim(data));
+                    dataDictionary.Add(key.Trim ( data ),jo.GetField(key).ToString().Trim(data));
                 }
                 string appName=jo.GetField("AppName").ToString().Trim(data);
                 // A repeated AppName is skipped, so the first entry of that name stays.
